@@ -124,7 +124,7 @@ namespace BikeDashboard
 		{
 			InitializeComponent();
 			// Starting at zero makes the first Reset compute a zero distance offset.
-			this.distanceTravelled = new Distance(Distance.Unit.Kilometer, 0);
+			this.distanceTravelled = new Distance(Distance.Unit.Kilometres, 0);
 			this.Reset();
 			this.InitClick(pbReset);
 		}
@@ -447,7 +447,9 @@ namespace BikeDashboard
 		/// </summary>
 		protected override void Activate()
 		{
-			this.Invoke(new DisplayDataHandler(DisplayData));
+			// Activate runs on the UI thread, where the form may not have a window handle yet
+			// for Invoke.
+			DisplayData();
             this.tmrUpdate = new System.Threading.Timer(new TimerCallback(UpdateScreen), this, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1));
 		}
 

@@ -26,10 +26,10 @@ namespace BikeDashboard
                     if (value)//value now true 
                     {
                         base.BringToFront();
-                        Activate();
-                        // Set after Activate runs, so an override that checks Activated still sees
-                        // false during activation.
+                        // Set before Activate runs, so an override that draws only while
+                        // Activated (PocketMapControl.Repaint) draws on activation.
                         activated = value;
+                        Activate();
                     }
                 if (activated)//activated
                     if (!value)//value now false 
@@ -66,7 +66,7 @@ namespace BikeDashboard
         /// Wires a click on every direct child, except the ones given, to raise MenuCall; children
         /// added later are not wired.
         /// </summary>
-        protected void InitClick(System.Windows.Forms.Control[] controlsNotToClickHandle)
+        protected void InitClick(params System.Windows.Forms.Control[] controlsNotToClickHandle)
         {
                 List<Control> lControlsToExclude=new List<Control>();
                 lControlsToExclude.AddRange(controlsNotToClickHandle);

@@ -43,7 +43,7 @@ namespace BikeDashboard.Logic.FileConnectors
 								break;
 							case "MapFileName":
 								// Image path is taken relative to the XML file's folder.
-								backgroundImage = new Bitmap(Path.GetDirectoryName(fileName) + "\\" + reader.ReadInnerXml());
+								backgroundImage = new Bitmap(Path.Combine(Path.GetDirectoryName(fileName), reader.ReadInnerXml()));
 								break;
 						}
 						break;

@@ -51,12 +51,13 @@ namespace BikeDashboard.Logic.FileConnectors
 
 			// Hello secondary school maths!
 			// http://en.wikipedia.org/wiki/Linear_equation
-			var a = (pixelCoordinates.BottomRightPointToCoordinates.coordinates.Latitude - pixelCoordinates.TopLeftPointToCoordinates.coordinates.Latitude)
-				/ (pixelCoordinates.BottomRightPointToCoordinates.point.X - pixelCoordinates.TopLeftPointToCoordinates.point.X);
+			// a is degrees of latitude per pixel down the image.
+			var a = (pixelCoordinates.TopLeftPointToCoordinates.coordinates.Latitude - pixelCoordinates.BottomRightPointToCoordinates.coordinates.Latitude)
+				/ (pixelCoordinates.BottomRightPointToCoordinates.point.Y - pixelCoordinates.TopLeftPointToCoordinates.point.Y);
 			// b is degrees of longitude per pixel; the calibration span is extrapolated out to the
 			// image edges.
-			var b = (pixelCoordinates.TopLeftPointToCoordinates.coordinates.Longitude - pixelCoordinates.BottomRightPointToCoordinates.coordinates.Longitude)
-				/ (pixelCoordinates.BottomRightPointToCoordinates.point.Y - pixelCoordinates.TopLeftPointToCoordinates.point.Y);
+			var b = (pixelCoordinates.BottomRightPointToCoordinates.coordinates.Longitude - pixelCoordinates.TopLeftPointToCoordinates.coordinates.Longitude)
+				/ (pixelCoordinates.BottomRightPointToCoordinates.point.X - pixelCoordinates.TopLeftPointToCoordinates.point.X);
 
 			// The corners are extended linearly from the outermost calibration points to pixel 0
 			// and to width/height.
@@ -71,7 +72,7 @@ namespace BikeDashboard.Logic.FileConnectors
 				- (height - pixelCoordinates.BottomRightPointToCoordinates.point.Y) * a;
 
 			// The image path is resolved relative to the .map file's directory.
-			Bitmap mimg = new Bitmap(Path.GetDirectoryName(fileName) + "\\" + fileNameOfImage);
+			Bitmap mimg = new Bitmap(Path.Combine(Path.GetDirectoryName(fileName), fileNameOfImage));
 
 			return new RasterMap(mimg, topLeftCoordinates, bottomRightCoordinates);
 		}
