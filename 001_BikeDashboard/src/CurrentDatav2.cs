@@ -264,17 +264,15 @@ namespace BikeDashboard
 			Write(FontSize.Small, GetPosition(new Point(117, 199)), heading + "°", PlainColor);
 
 
-			// Images from the previous refresh are disposed before new ones are loaded from
-			// resources.
-			if (pbComparison.Image != null)
-				pbComparison.Image.Dispose();
-			if (pbCompass.Image != null)
-				pbCompass.Image.Dispose();
-			if(pbGps.Image != null)
-				pbGps.Image.Dispose();
+			// Images from the previous refresh are disposed once the new ones are set: setting an
+			// auto-sized picture lays out its siblings, which must not hold a disposed image then.
+			Image[] previousImages = { pbComparison.Image, pbCompass.Image, pbGps.Image };
 			pbCompass.Image = GetCompass();
 			pbGps.Image = GetSatellitePicture();
 			pbComparison.Image = GetComparisonPicture();
+			foreach (Image previousImage in previousImages)
+				if (previousImage != null)
+					previousImage.Dispose();
 
 
             // Once shown, the label stays visible until the control is rebuilt; Reset does not
