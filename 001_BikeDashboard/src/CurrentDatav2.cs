@@ -448,7 +448,7 @@ namespace BikeDashboard
 			// Activate runs on the UI thread, where the form may not have a window handle yet
 			// for Invoke.
 			DisplayData();
-            this.tmrUpdate = new System.Threading.Timer(new TimerCallback(UpdateScreen), this, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1));
+            this.tmrUpdate = new System.Threading.Timer(new TimerCallback(UpdateScreen), new object(), TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1));
 		}
 
 		protected override void Deactivate()
@@ -458,8 +458,10 @@ namespace BikeDashboard
 
         private void UpdateScreen(object state)
         {
-            // state is this control, so overlapping timer ticks refresh one at a time. The
-            // callback runs on a pool thread, so drawing goes through Invoke.
+            // state is the timer's own lock, so overlapping timer ticks refresh one at a time. It
+            // is not this control: the UI thread locks the control in the synchronized NewTrace
+            // accessors while a tick would wait in Invoke. The callback runs on a pool thread, so
+            // drawing goes through Invoke.
             lock (state)
             {
                 try

@@ -148,8 +148,8 @@ namespace BikeDashboard.Logic.FileConnectors
 			TimeSpan tsTimeZoneOffset = TimeZone.CurrentTimeZone.GetUtcOffset(point.Timestamp);
 			string sSign;
 			// Negative offsets need no sign here because Hours already carries the minus, e.g.
-			// -05:00; zero is written as 00:00.
-			if (tsTimeZoneOffset.TotalSeconds > 0)
+			// -05:00; zero is written as +00:00.
+			if (tsTimeZoneOffset.TotalSeconds >= 0)
 				sSign = "+";
 			else
 				sSign = string.Empty;
