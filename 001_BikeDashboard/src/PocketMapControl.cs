@@ -144,14 +144,15 @@ namespace BikeDashboard
                 return;
             }
 
-            // The old bitmap is disposed before it is replaced so its GDI memory is freed at once.
-            if (mapPicture.Image!=null)
+            // The old bitmap is disposed once it is replaced, so its GDI memory is freed at once
+            // and a GetPictureException leaves it shown, not disposed.
+            Image lOldImage = mapPicture.Image;
+            mapPicture.Image = this.Map.GetImage(topLeft, bottomRight, mapPicture.Size, plannedRouteColor, actualRouteColor);            
+            if (lOldImage!=null)
             {
-                mapPicture.Image.Dispose();
+                lOldImage.Dispose();
                 GC.Collect();
             }
-
-            mapPicture.Image = this.Map.GetImage(topLeft, bottomRight, mapPicture.Size, plannedRouteColor, actualRouteColor);            
 
             // The scale, heading and plan marker are drawn straight onto the fresh bitmap, so they
             // must follow GetImage.
@@ -342,7 +343,9 @@ namespace BikeDashboard
                 {
                     // Dragging down moves the center north and dragging right moves it west, so
                     // the map follows the finger.
-                    center.Latitude = FindLatitude(center, lDeltaY * GetMetersPerPixel()).Latitude;
+                    // A new center: the old one may be a recorded point's coordinates (CenterOn),
+                    // which panning must not move, and the rollback below restores it.
+                    center = new Coordinates { Latitude = FindLatitude(center, lDeltaY * GetMetersPerPixel()).Latitude, Longitude = center.Longitude };
                     center.Longitude = FindLongitude(center, -lDeltaX * GetMetersPerPixel()).Longitude;
 
                     ComputeCornersLocations();
