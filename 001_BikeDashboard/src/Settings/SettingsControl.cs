@@ -24,7 +24,10 @@ namespace BikeDashboard.Settings
                       cbCenterOnCurrentPosition,
                       cbDrawActualRoute,
                       cmbActualRouteColor,
-                      cmbPlannedRouteColor);
+                      cmbPlannedRouteColor,
+                      cmbSystemOfMeasurement,
+                      cmbHrmType,
+                      cmbHrmComPort);
 
             // Subscribing only after DisplaySettings keeps the value-changed events raised while
             // loading from saving settings back. It also keeps the Settings getter from running
