@@ -1,5 +1,8 @@
 using System.Drawing;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BikeDashboard.Settings;
 using BikeDashboard.Logic;
 using BikeDashboard.Logic.FileConnectors;
 using Xunit;
@@ -88,6 +91,48 @@ namespace BikeDashboard.Tests
             Assert.Equal(7.0, map.BottomRight.Longitude, 6);
             map.BackgroundImage.Dispose();
             Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void MapViewZoomsAndPansWithinTheMapAndRollsBackPastIt()
+        {
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            SettingsV2.CurrentSettings = new SettingsV2 { CenterOnCurrentPosition = false };
+            var view = new PocketMapControl { Size = new Size(240, 320) };
+            // About 2 km square.
+            view.Map = new Map { Background = new RasterMap(new Bitmap(400, 400), At(45.197, 5.715), At(45.179, 5.740)) };
+            var trace = new Route("ride");
+            trace.Add(new WayPoint { Coordinates = At(45.188, 5.7275), Heading = 90 });
+            view.SetCurrentRoute(trace);
+            view.Activated = true;
+
+            Assert.True(view.Unzoom());
+            Assert.True(view.Unzoom());
+            // At 8 m a pixel the view would be wider than the map.
+            Assert.False(view.Unzoom());
+            Assert.Equal(4, view.GetMetersPerPixel());
+
+            FieldInfo center = typeof(PocketMapControl).GetField("center", Private);
+            MethodInfo mouseDown = typeof(PocketMapControl).GetMethod("PocketMapControl_MouseDown", Private);
+            MethodInfo mouseUp = typeof(PocketMapControl).GetMethod("PocketMapControl_MouseUp", Private);
+            System.Action<int, int, int, int> drag = (fromX, fromY, toX, toY) =>
+            {
+                mouseDown.Invoke(view, new object[] { view, new MouseEventArgs(MouseButtons.Left, 1, fromX, fromY, 0) });
+                mouseUp.Invoke(view, new object[] { view, new MouseEventArgs(MouseButtons.Left, 1, toX, toY, 0) });
+            };
+
+            // Dragging 25 pixels right moves the view 100 m west; the recorded point stays put.
+            drag(100, 100, 125, 100);
+            Assert.InRange(((Coordinates)center.GetValue(view)).DistanceInMeters(At(45.188, 5.7275)), 99, 101);
+            Assert.True(((Coordinates)center.GetValue(view)).Longitude < 5.7275);
+            Assert.Equal(5.7275, trace[0].Coordinates.Longitude);
+
+            // A drag of 1200 m would leave the map: the view stays where it was, its picture shown.
+            Coordinates before = (Coordinates)center.GetValue(view);
+            drag(0, 0, 300, 0);
+            Assert.Same(before, center.GetValue(view));
+            var picture = (PictureBox)typeof(PocketMapControl).GetField("mapPicture", Private).GetValue(view);
+            Assert.Equal(picture.Width, picture.Image.Width);
         }
     }
 }
