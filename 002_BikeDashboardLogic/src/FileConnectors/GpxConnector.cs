@@ -153,7 +153,7 @@ namespace BikeDashboard.Logic.FileConnectors
 				sSign = "+";
 			else
 				sSign = string.Empty;
-			writer.WriteString(point.Timestamp.ToString("yyyy-MM-ddTHH:mm:ss" + sSign + tsTimeZoneOffset.Hours.ToString("00") + ":" + tsTimeZoneOffset.Minutes.ToString("00")));
+			writer.WriteString(point.Timestamp.ToString("yyyy-MM-ddTHH:mm:ss" + sSign + tsTimeZoneOffset.Hours.ToString("00") + ":" + Math.Abs(tsTimeZoneOffset.Minutes).ToString("00")));
 			writer.WriteEndElement();
 
 			writer.WriteStartElement("course");

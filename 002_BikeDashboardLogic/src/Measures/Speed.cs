@@ -97,7 +97,7 @@ namespace BikeDashboard.Logic.Measures
             if (this.speedUnit == Unit.Kmh)
                 return new Speed(Unit.Mph, Value / MphInKmh);
             if (this.speedUnit == Unit.Knot)
-                return new Speed(Unit.Mph, Value / KnotInKmh * MphInKmh);
+                return new Speed(Unit.Mph, Value * KnotInKmh / MphInKmh);
 
             throw new NotImplementedException();
         }
