@@ -205,6 +205,23 @@ namespace BikeDashboard.Tests
         }
 
         [Fact]
+        public void MapsMenuOpensAMapFileAndCreatesABlankMap()
+        {
+            string folder = SettingsV2.CurrentSettings.MapsFilesFolder;
+            using (var bitmap = new System.Drawing.Bitmap(100, 100))
+                bitmap.Save(Path.Combine(folder, "town.png"));
+            File.WriteAllText(Path.Combine(folder, "town.mbd"), "<Map><TopLeft><Latitude>46.0</Latitude><Longitude>6.0</Longitude></TopLeft>"
+                + "<BottomRight><Latitude>45.0</Latitude><Longitude>7.0</Longitude></BottomRight><MapFileName>town.png</MapFileName></Map>");
+            var map = View<PocketMapControl>();
+
+            Menu("MAPS MENU", "OPEN MAP", "town.mbd", "NO");
+            Assert.Equal(46.0, map.Map.Background.TopLeft.Latitude);
+
+            Menu("MAPS MENU", "CREATE BLANK MAP");
+            Assert.Equal(90, map.Map.Background.TopLeft.Latitude);
+        }
+
+        [Fact]
         public void SettingsChangesAreSavedAtOnceAndUsed()
         {
             var settingsView = View<SettingsControl>();
