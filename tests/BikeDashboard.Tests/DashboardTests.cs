@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BikeDashboard.Gps;
+using BikeDashboard.Graphs;
 using BikeDashboard.Logic;
 using BikeDashboard.Logic.FileConnectors;
 using BikeDashboard.Logic.Measures;
@@ -172,7 +173,7 @@ namespace BikeDashboard.Tests
         }
 
         [Fact]
-        public void ReplayedTraceIsRecordedAndCheckedAgainstTheOpenedTraining()
+        public void ReplayedTraceIsRecordedCheckedAgainstTheOpenedTrainingAndGraphed()
         {
             Directory.CreateDirectory(SettingsV2.CurrentSettings.TrainingFilesFolder);
             var training = new Training();
@@ -190,6 +191,10 @@ namespace BikeDashboard.Tests
             PumpUntil(() => map.Map.ActualRoute != null && map.Map.ActualRoute.Count == 4);
 
             Assert.Equal("Training reached", AllControls(trainingView).OfType<Label>().Single().Text);
+
+            // The graph view draws the recorded route's curves when it is shown.
+            Tap(View<SwapScreenBar>().Controls.OfType<ImageButton>().Single(b => b.ActionName == "OpenGraphs"));
+            Assert.All(View<GraphControl>().Controls.OfType<TimeBasedGraphControl>(), graph => Assert.NotNull(typeof(TimeBasedGraphControl).GetField("image", Private).GetValue(graph)));
         }
 
         [Fact]
