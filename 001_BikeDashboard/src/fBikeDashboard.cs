@@ -577,8 +577,23 @@ namespace BikeDashboard
         {
         }
 
+        // The desktop framework's views move the focus with Up and Down before the KeyPreview
+        // sees them, which the phone's do not: the form previews those keys first.
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if ((keyData == Keys.Up || keyData == Keys.Down) && ProcessKeyPreview(ref msg))
+                return true;
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         private void fBikeDashboard_KeyDown(object sender, KeyEventArgs e)
         {
+            // Only the map view showing takes the keys.
+            if (pocketMapControl1.Activated)
+            {
+                pocketMapControl1.PocketMapControl_KeyDown(sender, e);
+                e.Handled = true;
+            }
         }
 
         private void mi_Gps_Connect_Click(object sender, EventArgs e)

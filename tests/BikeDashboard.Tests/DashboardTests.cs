@@ -102,6 +102,20 @@ namespace BikeDashboard.Tests
             timer.Start();
         }
 
+        /// <summary>
+        /// A key pressed as the message loop hands it on: preprocessed by the focused control,
+        /// then sent to it.
+        /// </summary>
+        void Press(Keys key)
+        {
+            Control focused = form;
+            while (focused is ContainerControl && ((ContainerControl)focused).ActiveControl != null)
+                focused = ((ContainerControl)focused).ActiveControl;
+            Message keyDown = Message.Create(focused.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+            if (!focused.PreProcessMessage(ref keyDown))
+                typeof(Control).GetMethod("WndProc", Private).Invoke(focused, new object[] { keyDown });
+        }
+
         T View<T>() where T : Control
         {
             return form.Controls.OfType<T>().Single();
@@ -224,6 +238,20 @@ namespace BikeDashboard.Tests
 
             Menu("MAPS MENU", "CREATE BLANK MAP");
             Assert.Equal(90, map.Map.Background.TopLeft.Latitude);
+        }
+
+        [Fact]
+        public void DownKeyUnzoomsTheMapViewOnlyWhileItShows()
+        {
+            var map = View<PocketMapControl>();
+            double metersPerPixel = map.GetMetersPerPixel();
+
+            Press(Keys.Down);
+            Assert.Equal(metersPerPixel, map.GetMetersPerPixel());
+
+            Tap(View<SwapScreenBar>().Controls.OfType<ImageButton>().Single(b => b.ActionName == "OpenMap"));
+            Press(Keys.Down);
+            Assert.Equal(2 * metersPerPixel, map.GetMetersPerPixel());
         }
 
         [Fact]
