@@ -402,8 +402,11 @@ namespace BikeDashboard
             lAltitudeTotalDescentValue.Text = Convert.ToInt32(totalDescent) + Altitude.GetUnitShortLabel(Altitude.GetDefaultUnit(Settings.SettingsV2.CurrentSettings.Measures));
             lAltitudeDiffWithStartValue.Text = Convert.ToInt32(currentAltitude - firstAltitude) + Altitude.GetUnitShortLabel(Altitude.GetDefaultUnit(Settings.SettingsV2.CurrentSettings.Measures));
             
-            // compass
+            // compass; the previous picture is disposed once replaced
+            Image previousCompass = pbCompass.Image;
             pbCompass.Image = GetCompass();
+            if (previousCompass != null)
+                previousCompass.Dispose();
         }
 
 
@@ -418,8 +421,10 @@ namespace BikeDashboard
             // never accumulate.
             Bitmap imageCore = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("BikeDashboard.smallCompass.png"));
             using (Graphics graph = Graphics.FromImage(imageCore))
+            using (Pen linePen = new Pen(Color.Yellow, 2))
+            using (Font headingFont = new Font("Tahoma", 8, FontStyle.Regular))
+            using (SolidBrush headingBrush = new SolidBrush(Color.Black))
             {
-                Pen linePen = new Pen(Color.Yellow, 2);
                 // Subtracting 90 turns the compass heading, with 0 at north, into screen angle,
                 // with 0 pointing right and y growing downward. Example: heading 90 gives angle 0,
                 // so the needle runs to (100, 50), east.
@@ -429,8 +434,8 @@ namespace BikeDashboard
                 // (50, 50) is the centre of the 100 by 100 image and 50 is the needle length.
                 graph.DrawLine(linePen, 50, 50, 50 + x, 50 + y);
                 graph.DrawString(heading + "°", 
-                                new Font("Tahoma", 8, FontStyle.Regular), 
-                                new SolidBrush(Color.Black),
+                                headingFont, 
+                                headingBrush,
                                 2f, 85);
             }
             return imageCore;

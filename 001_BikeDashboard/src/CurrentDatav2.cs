@@ -144,11 +144,10 @@ namespace BikeDashboard
 			this.currentAltitude = new Altitude(Altitude.GetDefaultUnit(SettingsV2.CurrentSettings.Measures), 0);
 			this.firstAltitude = new Altitude(Altitude.GetDefaultUnit(SettingsV2.CurrentSettings.Measures), double.MinValue);
 			this.heading = 0;
-			// Must run before distanceTravelled is replaced. GPS distance keeps growing across
-			// resets, so the offset cancels it: reset at 12 km gives offset -12, and a later GPS
-			// value of 15 km shows as 3.
+			// distanceTravelled keeps the GPS distance, which grows across resets, so the offset
+			// cancels it: reset at 12 km gives offset -12 and shows 0 until the next fix, and a
+			// later GPS value of 15 km shows as 3.
 			this.distanceTravelledOffset = -this.distanceTravelled;
-			this.distanceTravelled = new Distance(Distance.GetDefaultUnit(SettingsV2.CurrentSettings.Measures), 0);
 			this.pbCompass.Image = null;
 			this.pbGps.Image = null;
 			this.pbComparison.Image = null;
@@ -366,6 +365,7 @@ namespace BikeDashboard
 				int deltaY = Convert.ToInt32(Math.Sin(angle) * dimension);
 				// Needle runs from the centre of the bitmap out to a radius of half its width.
 				g.DrawLine(penFill, (dimension + 1) * magnification, (dimension + 1) * magnification, (dimension + deltaX) * magnification, (dimension + deltaY) * magnification);
+				penFill.Dispose();
 			}
 			return bmp;
 		}
@@ -398,8 +398,9 @@ namespace BikeDashboard
 		{
 			using (Graphics g = Graphics.FromImage(pictureBox1.Image))
 			{
-				SolidBrush brush = new SolidBrush(color);
-				g.DrawString(s, GetFont(size), brush, point.X, point.Y);
+				using (SolidBrush brush = new SolidBrush(color))
+				using (Font font = GetFont(size))
+					g.DrawString(s, font, brush, point.X, point.Y);
 			}
 		}
 

@@ -59,6 +59,8 @@ namespace BikeDashboard
                     // The bar is 100 pixels long, so its label is 100 times the meters per pixel,
                     // e.g. 400 m at level 17.
                     g.DrawString(100 * GetMetersPerPixel() + " m", lFont, lBrush, 113, mapPicture.Image.Height - 40);
+                    lBrush.Dispose();
+                    lFont.Dispose();
                 }
         }
 
@@ -196,6 +198,7 @@ namespace BikeDashboard
                 g.DrawLine(lYellowPen, lX + 2, lY, lX + 10, lY);
                 g.DrawLine(lYellowPen, lX, lY - 10, lX, lY - 2);
                 g.DrawLine(lYellowPen, lX, lY + 2, lX, lY + 10);
+                lYellowPen.Dispose();
             }
         }
 
@@ -215,6 +218,7 @@ namespace BikeDashboard
 
                 g.DrawLine(lPen, lCenterX, lCenterY, lCenterX + lXDistanceToEndPoint, lCenterY + lYDistanceToEndPoint);
                 g.DrawEllipse(lPen, lCenterX - lPenWidth, lCenterY - lPenWidth, lPenWidth * 2, lPenWidth * 2);
+                lPen.Dispose();
             }
         }        
 
@@ -259,8 +263,10 @@ namespace BikeDashboard
             }
             catch (GetPictureException) //get picture exception ? ok, rollback
             {
-                // If the picture can't be fetched, the zoom step is undone by zooming back out.
-                Unzoom();
+                // If the picture can't be fetched, the zoom step is undone; the previous picture
+                // stays shown.
+                zoomLevel--;
+                ComputeCornersLocations();
                 return false;
             }
             return true;
@@ -281,7 +287,8 @@ namespace BikeDashboard
             }
             catch (GetPictureException) //get picture exception ? ok, rollback
             {
-                Zoom();
+                zoomLevel++;
+                ComputeCornersLocations();
                 return false;
             }
             return true;
@@ -374,9 +381,19 @@ namespace BikeDashboard
 
         public void CenterOn(Coordinates coordinates)
         {
-            center = coordinates;
-            ComputeCornersLocations();
-            Repaint();
+            Coordinates lOldCenter = center, lOldTopLeft = topLeft, lOldBottomRight = bottomRight;
+            try
+            {
+                center = coordinates;
+                ComputeCornersLocations();
+                Repaint();
+            }
+            catch (GetPictureException) //position off the map ? ok, rollback
+            {
+                center = lOldCenter;
+                topLeft = lOldTopLeft;
+                bottomRight = lOldBottomRight;
+            }
         }
 
         public void PocketMapControl_KeyDown(object sender, KeyEventArgs e)
@@ -406,7 +423,13 @@ namespace BikeDashboard
 
         protected override void Activate()
         {
-            Repaint();
+            try
+            {
+                Repaint();
+            }
+            catch (GetPictureException) //centred off the map while hidden ? the previous picture stays
+            {
+            }
         }
     }
 }

@@ -207,9 +207,9 @@ namespace BikeDashboard
             // Init runs only once. The timer is disposed on its first tick, so the 10 s period
             // never fires again.
             tmr.Dispose();
-            ConnectHeartMonitor();
-            // The timer callback runs off the UI thread, so form and control setup must be
-            // marshalled through Invoke.
+            // The timer callback runs off the UI thread, so the monitor's dialog, form and control
+            // setup must be marshalled through Invoke.
+            this.Invoke(new InitFormDetails(ConnectHeartMonitor));
             this.Invoke(new InitFormDetails(InitForm));
         }
 
@@ -343,7 +343,8 @@ namespace BikeDashboard
                 gps.Close();
             }
 
-            foreach (Control ctrl in Controls)
+            // A copy of the list is walked, because disposing a control removes it from Controls.
+            foreach (Control ctrl in new System.Collections.ArrayList(Controls))
             {
                 // Only OptimizedRefreshUserControl children are deactivated and disposed before
                 // exit. Deactivating first stops their refresh work before the control goes away.
@@ -364,7 +365,11 @@ namespace BikeDashboard
             string newName = DateTime.Now.ToString("yyyyMMdd HHmmss");
             currentTrace = new Route(newName);
             // The first automatic save comes one minute after the trace starts and then every
-            // minute. It runs on a thread-pool thread.
+            // minute. It runs on a thread-pool thread; the previous trace's timer is stopped.
+            if (tmrSaveTrace != null)
+            {
+                tmrSaveTrace.Dispose();
+            }
             tmrSaveTrace = new global::System.Threading.Timer(TimedSaveTrace, null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1.0));
 
             pocketMapControl1.SetCurrentRoute(currentTrace);
@@ -392,7 +397,10 @@ namespace BikeDashboard
                     // between saves.
                     string aFileName = SettingsV2.CurrentSettings.WorkoutFilesFolder + @"\" + currentTrace.Name + ".gpx";
 
+                    // The route is locked as AddPosition locks it, so no point is added while it is
+                    // written.
                     using (FileStream aFile = File.Create(aFileName))
+                    lock (pocketMapControl1.Map.ActualRoute)
                     {
                         GpxConnector gpx = new GpxConnector();
                         gpx.Save(aFile, pocketMapControl1.Map.ActualRoute);
@@ -600,8 +608,10 @@ namespace BikeDashboard
         {
             try
             {
-                // Each connect starts a fresh trace and its save timer before the receiver is
+                // A receiver already open is closed and its trace saved, as DISCONNECT does. Each
+                // connect then starts a fresh trace and its save timer before the receiver is
                 // opened.
+                mi_Gps_Disconnect_Click(null, null);
                 CreateNewTrace();
                 GpsSettings gpsSettings = new GpsSettings();
                 gpsSettings.MinSatellitesToUse = 3;
@@ -682,6 +692,10 @@ namespace BikeDashboard
                     testRoute = selectedRoute;
                     // Every replay starts from the first point of the chosen trace.
                     counter = 0;
+                    if (tmrTestData != null)
+                    {
+                        tmrTestData.Dispose();
+                    }
                     tmrTestData = new global::System.Threading.Timer(SendTestData, null, TimeSpan.FromSeconds(1.0), TimeSpan.FromSeconds(1.0));
                 }
 
@@ -805,6 +819,8 @@ namespace BikeDashboard
 
         private void RenameRoute()
         {
+            // Before the first trace there is nothing to rename.
+            if (currentTrace == null) return;
             FatFingazKeyboard ffk = new FatFingazKeyboard();
             ffk.TypedText = currentTrace.Name;
             ffk.ShowDialog();

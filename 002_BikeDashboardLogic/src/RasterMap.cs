@@ -43,7 +43,7 @@ namespace BikeDashboard.Logic
 				Bitmap administrationImg = new Bitmap(10, 10);
 				using (Graphics gr = Graphics.FromImage(administrationImg))
 				{
-					gr.FillRectangle(new SolidBrush(Color.Gray), 0, 0, 10, 10);
+					gr.FillRectangle(Brushes.Gray, 0, 0, 10, 10);
 				}
 				// Gray 10x10 placeholder stretched over the whole globe, from 90/-180 to -90/180,
 				// so any route falls inside it.

@@ -89,9 +89,9 @@ namespace BikeDashboard.Logic
 		{
 			TimedValueList speeds = GetSpeedHistory(unit);
 
-			// convert to meters per second
+			// convert to meters per second, through km/h whatever the unit asked for
 			foreach (TimedValue p in speeds)
-				p.Value /= 3.6;
+				p.Value = new Speed(unit, p.Value).ToKmh().Value / 3.6;
 
 			var speedVariations = new TimedValueList();
 

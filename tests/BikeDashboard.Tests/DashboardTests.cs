@@ -85,6 +85,8 @@ namespace BikeDashboard.Tests
                 Form dialog = Application.OpenForms.OfType<FatFingazMessageBox>().LastOrDefault(f => f.Visible);
                 if (dialog == null)
                     return;
+                // Every dialog runs on the UI thread, as this timer does.
+                Assert.False(dialog.InvokeRequired);
                 string answer = queue.Peek();
                 if (answer.StartsWith("="))
                 {
@@ -156,6 +158,16 @@ namespace BikeDashboard.Tests
                 Tap(button);
                 Assert.Equal(new[] { views[button.ActionName] }, views.Values.Where(v => v.Activated));
             }
+
+            // A monitor that cannot be reached: the start asks whether to exit, and NO goes on.
+            SettingsV2.CurrentSettings.HeartRateMonitorType = "BikeDashboard.HRM.ZephyrHxMAdaptor";
+            SettingsV2.CurrentSettings.HeartRateMonitorComPort = "/dev/no-such-port";
+            Answer("NO");
+            using (var withMonitor = new fBikeDashboard())
+            {
+                withMonitor.Show();
+                PumpUntil(() => withMonitor.Text.EndsWith(Assembly.GetAssembly(typeof(fBikeDashboard)).GetName().Version.ToString()));
+            }
         }
 
         [Fact]
@@ -165,6 +177,9 @@ namespace BikeDashboard.Tests
             File.WriteAllLines(fixes, Enumerable.Range(0, 6).Select(i => "45.188 " + (5.724 + i * 0.0001).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 18 90 " + (212 + i) + " 8").ToArray());
             Environment.SetEnvironmentVariable("GPSAPI_FIXES_FILE", fixes);
             var map = View<PocketMapControl>();
+
+            // Before any trace there is nothing to rename.
+            Menu("ROUTE MENU", "Rename Route");
 
             Menu("GPS", "CONNECT");
             PumpUntil(() => map.Map.ActualRoute != null && map.Map.ActualRoute.Count == 3);
@@ -184,6 +199,22 @@ namespace BikeDashboard.Tests
 
             Menu("ROUTE MENU", "Rename Route", "=Evening ride");
             Assert.Equal("Evening ride.gpx", Path.GetFileName(Directory.GetFiles(SettingsV2.CurrentSettings.WorkoutFilesFolder).Single()));
+
+            // Reset with no fix since: the distance ridden shows zero.
+            var dashboard = View<CurrentDatav3>();
+            Answer("YES", "NO");
+            Tap((Control)typeof(CurrentDatav2).GetField("pbReset", Private).GetValue(dashboard));
+            Assert.Equal(0, ((Distance)typeof(CurrentDatav2).GetProperty("Distance", Private).GetValue(dashboard)).Value);
+
+            // CONNECT while connected closes the first receiver: after DISCONNECT no fix comes.
+            Menu("GPS", "CONNECT");
+            PumpUntil(() => map.Map.ActualRoute.Count == 1);
+            Menu("GPS", "CONNECT");
+            Menu("GPS", "DISCONNECT");
+            int recorded = map.Map.ActualRoute.Count;
+            DateTime until = DateTime.Now.AddSeconds(3);
+            PumpUntil(() => DateTime.Now > until);
+            Assert.Equal(recorded, map.Map.ActualRoute.Count);
         }
 
         [Fact]
@@ -263,8 +294,23 @@ namespace BikeDashboard.Tests
             sampleRate.Value = 7;
 
             Assert.Equal(TimeSpan.FromSeconds(7), SettingsV2.CurrentSettings.SampleFrequencyInSeconds);
+
+            // Another monitor type with a port already picked is saved too.
+            var hrmType = (ComboBox)typeof(SettingsControl).GetField("cmbHrmType", Private).GetValue(settingsView);
+            hrmType.SelectedItem = "Zephyr HxM";
+            ((ComboBox)typeof(SettingsControl).GetField("cmbHrmComPort", Private).GetValue(settingsView)).SelectedItem = "COM3";
+            hrmType.SelectedItem = "Zephyr HRM";
+            Assert.Equal("BikeDashboard.HRM.ZephyrHRMAdaptor", SettingsV2.CurrentSettings.HeartRateMonitorType);
+
             typeof(SettingsV2).GetField("currentSettings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Assert.Equal(TimeSpan.FromSeconds(7), SettingsV2.CurrentSettings.SampleFrequencyInSeconds);
+
+            // The settings view shows them again as saved.
+            using (var reloaded = new SettingsControl())
+            {
+                Assert.Equal("Zephyr HRM", ((ComboBox)typeof(SettingsControl).GetField("cmbHrmType", Private).GetValue(reloaded)).SelectedItem);
+                Assert.Equal(7, ((NumericUpDown)typeof(SettingsControl).GetField("nudSampleFrequencyInSeconds", Private).GetValue(reloaded)).Value);
+            }
         }
     }
 }

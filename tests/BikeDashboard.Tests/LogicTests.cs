@@ -173,6 +173,12 @@ namespace BikeDashboard.Tests
             Assert.Equal(8.690, new Distance(Distance.Unit.Miles, 10).To(Distance.Unit.NauticalMiles).Value, 3);
             Assert.Equal(11.508, new Distance(Distance.Unit.NauticalMiles, 10).To(Distance.Unit.Miles).Value, 3);
             Assert.Equal(11.508, new Speed(Speed.Unit.Knot, 10).To(Speed.Unit.Mph).Value, 3);
+
+            // Speed variation is in metres per second each second, whatever the unit asked for:
+            // from 0 to 36 km/h (10 m/s) in 5 s gives 2.
+            var route = new Route("ride") { Point(45.0, 0, 0, 0, 100), Point(45.0, 5, 0.025, 36, 100) };
+            foreach (Speed.Unit unit in new[] { Speed.Unit.Kmh, Speed.Unit.Mph, Speed.Unit.Knot })
+                Assert.Equal(2, route.GetSpeedVariationHistory(unit)[1].Value, 9);
         }
 
         [Fact]
@@ -192,6 +198,12 @@ namespace BikeDashboard.Tests
                 Assert.Equal(Color.Yellow.ToArgb(), picture.GetPixel(80, 40).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), picture.GetPixel(20, 10).ToArgb());
             }
+
+            // Two values at the same time span no time: a blank picture.
+            values[1].Timestamp = Start;
+            using (var blank = (Bitmap)graph.GetPicture(values, 100, 60, 80, 50))
+                Assert.Equal(Color.White.ToArgb(), blank.GetPixel(80, 40).ToArgb());
         }
+
     }
 }

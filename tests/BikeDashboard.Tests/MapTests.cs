@@ -133,6 +133,19 @@ namespace BikeDashboard.Tests
             Assert.Same(before, center.GetValue(view));
             var picture = (PictureBox)typeof(PocketMapControl).GetField("mapPicture", Private).GetValue(view);
             Assert.Equal(picture.Width, picture.Image.Width);
+
+            // A recorded position near the map's edge leaves the view where it was.
+            view.CenterOn(At(45.188, 5.7152));
+            Assert.Same(before, center.GetValue(view));
+
+            // Centred there while hidden, the view shows its previous picture, and a zoom step
+            // whose picture fails either way is refused.
+            view.Activated = false;
+            view.CenterOn(At(45.188, 5.7152));
+            view.Activated = true;
+            Assert.False(view.Zoom());
+            Assert.False(view.Unzoom());
+            Assert.Equal(4, view.GetMetersPerPixel());
         }
     }
 }

@@ -44,7 +44,8 @@ namespace BikeDashboard.Graphs
 		{
 			// Nothing to display ? create a plain background
 			if (image == null)
-				e.Graphics.FillRectangle(new SolidBrush(BackColor), 0, 0, Size.Width, Size.Height);
+				using (SolidBrush lBrush = new SolidBrush(BackColor))
+					e.Graphics.FillRectangle(lBrush, 0, 0, Size.Width, Size.Height);
             else
 			    e.Graphics.DrawImage(image, 0, 0);
 

@@ -37,7 +37,7 @@ namespace BikeDashboard.Settings
 
         private void DisplaySettings()
         {
-            // Any failure while loading, including an unknown monitor type, replaces every field
+            // Any failure while loading, such as an unknown monitor type, replaces every field
             // with the defaults below. Fields already loaded before the failure are overwritten
             // too.
             try
@@ -82,12 +82,15 @@ namespace BikeDashboard.Settings
             }
             else
             {
-                // Only the HxM adaptor type is mapped back to a list entry. Any other stored type
-                // throws, and the catch in DisplaySettings resets everything.
+                // Each adaptor type that SetHrmMonitor stores is mapped back to its list entry. Any
+                // other stored type throws, and the catch in DisplaySettings resets everything.
                 switch (settings.HeartRateMonitorType)
                 {
                     case "BikeDashboard.HRM.ZephyrHxMAdaptor":
                         cmbHrmType.SelectedItem = "Zephyr HxM";
+                        break;
+                    case "BikeDashboard.HRM.ZephyrHRMAdaptor":
+                        cmbHrmType.SelectedItem = "Zephyr HRM";
                         break;
                     default:
                         throw new NotImplementedException();
@@ -274,8 +277,9 @@ namespace BikeDashboard.Settings
 
         private void cmbHrmType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Choosing a monitor type only reveals the port list. Nothing is saved until a port is
-            // picked, and that save goes through comboBox2_SelectedIndexChanged.
+            // Choosing a monitor type reveals the port list and saves; while no port is picked the
+            // saved settings hold no monitor, and picking one saves through
+            // comboBox2_SelectedIndexChanged.
             if (cmbHrmType.SelectedItem.ToString() == "None")
             {
                 lHrmMonitorCom.Visible = false;
@@ -291,6 +295,9 @@ namespace BikeDashboard.Settings
             {
                 cmbHrmComPort.Visible = true;
                 lHrmMonitorCom.Visible = true;
+
+                if (this.SettingsChanged != null)
+                    this.SettingsChanged(this.Settings);
             }
         }
     }

@@ -45,6 +45,7 @@ namespace BikeDashboard.Logic.FileConnectors
 			string[] fields = line.Split(',');	// IWH,Map Image Width/Height,	480,	569
 			int width = Convert.ToInt32(fields[fields.Length - 2]);
 			int height = Convert.ToInt32(fields[fields.Length - 1]);
+			reader.Close();
 
 			Coordinates topLeftCoordinates = new Coordinates();
 			Coordinates bottomRightCoordinates = new Coordinates();

@@ -39,9 +39,9 @@ namespace BikeDashboard.Logic.Graph
         /// </summary>
         public Image GetPicture(TimedValueList values, int totalWidth, int totalHeight, int drawingWidth, int drawingHeight)
         {
-            // Fewer than two values cannot span a time range, and a zero span would divide by zero
-            // when scaling X.
-            if (values.Count < 2)
+            // Fewer than two values, or values all at one time, cannot span a time range, and a
+            // zero span would divide by zero when scaling X.
+            if (values.Count < 2 || values.MaxTimestamp == values.MinTimestamp)
             {
                 return GetBlankPicture(totalWidth, totalHeight, backgroundColor);
             }
@@ -77,9 +77,11 @@ namespace BikeDashboard.Logic.Graph
         {
             var bmp = new Bitmap(width, height);
             using (var g = Graphics.FromImage(bmp))
+            using (var brush = new SolidBrush(bgColor))
+            using (var pen = new Pen(Color.Black, 1f))
             {
-                g.FillRectangle(new SolidBrush(bgColor), 0, 0, bmp.Width, bmp.Height);
-                g.DrawRectangle(new Pen(Color.Black, 1f), 0, 0, bmp.Width - 1, bmp.Height - 1);
+                g.FillRectangle(brush, 0, 0, bmp.Width, bmp.Height);
+                g.DrawRectangle(pen, 0, 0, bmp.Width - 1, bmp.Height - 1);
             }
 
             return bmp;
@@ -89,8 +91,11 @@ namespace BikeDashboard.Logic.Graph
         {
             Image bmp = GetBlankPicture(width, height, backgroundColor);
             using (var g = Graphics.FromImage(bmp))
+            using (var graphPen = new Pen(lineColor, 1f))
+            using (var rectanglePen = new Pen(Color.Black, 1f))
+            using (var labelFont = new Font("Arial", 8))
+            using (var labelBrush = new SolidBrush(Color.Black))
             {
-                Pen graphPen = new Pen(lineColor, 1f);
 
                 if (values.Count > 1)
                 {
@@ -120,16 +125,16 @@ namespace BikeDashboard.Logic.Graph
                 }
 
                 // Rectangle
-                g.DrawRectangle(new Pen(Color.Black, 1f), 0, 0, bmp.Width - 1, bmp.Height - 1);
+                g.DrawRectangle(rectanglePen, 0, 0, bmp.Width - 1, bmp.Height - 1);
 
                 // Labels are rounded to whole numbers, so a range such as 0.4 to 0.6 shows as 0
                 // and 1.
                 g.DrawString(Convert.ToInt32(minValue).ToString(),
-                    new Font("Arial", 8), new SolidBrush(Color.Black), 2, bmp.Height - 12);
+                    labelFont, labelBrush, 2, bmp.Height - 12);
                 g.DrawString(totalTime.ToString(),
-                    new Font("Arial", 8), new SolidBrush(Color.Black), XOffSet + 10, bmp.Height - 12);
+                    labelFont, labelBrush, XOffSet + 10, bmp.Height - 12);
                 g.DrawString(Convert.ToInt32(maxValue).ToString(),
-                    new Font("Arial", 8), new SolidBrush(Color.Black), 2, 0);
+                    labelFont, labelBrush, 2, 0);
             }
 
             return bmp;

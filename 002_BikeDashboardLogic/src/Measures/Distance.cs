@@ -262,8 +262,8 @@ namespace BikeDashboard.Logic.Measures
 		}
 
 		/// <summary>
-		/// Equality is by converted value, but GetHashCode mixes in the unit, so equal distances in
-		/// different units can hash differently.
+		/// Equality is by converted value, and GetHashCode hashes the value converted to
+		/// kilometres, not the unit, so zero km and zero mi hash alike.
 		/// </summary>
 		public bool Equals(Distance obj)
 		{
@@ -288,9 +288,7 @@ namespace BikeDashboard.Logic.Measures
 		{
 			unchecked
 			{
-				// Multiplying by 397 and XOR-ing spreads the unit across the hash; unchecked lets
-				// the multiplication wrap instead of throwing.
-				return (this.distanceUnit.GetHashCode() * 397) ^ this.Value.GetHashCode();
+				return this.ToKilometers().Value.GetHashCode();
 			}
 		}
 	}

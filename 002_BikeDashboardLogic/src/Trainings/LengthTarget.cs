@@ -22,9 +22,8 @@ namespace BikeDashboard.Logic.Trainings
 
 		public override bool TargetReached(Route route)
 		{
-			// Strict comparison: a route of exactly the target length does not reach it, unlike
-			// the other targets.
-			return route.Length > new Distance(Distance.Unit.Kilometres, this.lengthInKilometers);
+			// A route of exactly the target length reaches it, as its "greater or equal" label says.
+			return !(route.Length < new Distance(Distance.Unit.Kilometres, this.lengthInKilometers));
 		}
 
 		public override string ToString()

@@ -26,8 +26,8 @@ namespace BikeDashboard.Logic.Trainings
 
         public override bool TargetReached(Route route)
         {
-            // Strictly greater: reaching exactly the target speed does not count.
-            return route.GetSpeedHistory(Speed.Unit.Kmh).MaxValue > MaxSpeedInKmh;
+            // Reaching exactly the target speed counts, as its ">=" label says.
+            return route.GetSpeedHistory(Speed.Unit.Kmh).MaxValue >= MaxSpeedInKmh;
         }
 
         protected override string GetTargetValue(SystemOfMeasurement measures)
