@@ -210,6 +210,8 @@ namespace BikeDashboard
             // The timer callback runs off the UI thread, so the monitor's dialog, form and control
             // setup must be marshalled through Invoke.
             this.Invoke(new InitFormDetails(ConnectHeartMonitor));
+            // Answering the monitor's dialog with exit has closed the form.
+            if (IsDisposed) return;
             this.Invoke(new InitFormDetails(InitForm));
         }
 
