@@ -204,6 +204,5 @@ namespace BikeDashboard.Tests
             using (var blank = (Bitmap)graph.GetPicture(values, 100, 60, 80, 50))
                 Assert.Equal(Color.White.ToArgb(), blank.GetPixel(80, 40).ToArgb());
         }
-
     }
 }
