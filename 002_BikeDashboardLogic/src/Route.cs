@@ -141,11 +141,9 @@ namespace BikeDashboard.Logic
 			{
 				WayPoint previous = this[i - 1];
 				WayPoint next = this[i + 1];
-				// Despite its name this holds the altitude difference, which is the numerator of
-				// the grade.
-				double denominnator = next.Altitude.ToMetre().Value - previous.Altitude.ToMetre().Value;
-				double numerator = (next.Distance.ToKilometers().Value - previous.Distance.ToKilometers().Value) * 1000;
-				steepness.Add(new TimedValue { Timestamp = this[i].Timestamp, Value = denominnator / numerator * 100 });
+				double altitudeDifference = next.Altitude.ToMetre().Value - previous.Altitude.ToMetre().Value;
+				double distanceInMeters = (next.Distance.ToKilometers().Value - previous.Distance.ToKilometers().Value) * 1000;
+				steepness.Add(new TimedValue { Timestamp = this[i].Timestamp, Value = altitudeDifference / distanceInMeters * 100 });
 			}
 
 			// Endpoints have no neighbour on one side, so they repeat the nearest computed grade
@@ -431,7 +429,7 @@ namespace BikeDashboard.Logic
 		public WayPoint ComparablePosition(Route route)
 		{
 			int refPointIndexStart = 0;
-			WayPoint currentPositionOnReferenceRoute = null;
+			WayPoint positionFoundOnThisRoute = null;
 
 			if (this.previousRouteComparedTo != route)
 			{
@@ -452,13 +450,13 @@ namespace BikeDashboard.Logic
 				{
 					// The first point of this route within 5 m of the reference point wins, even
 					// if it is not the closest.
-					currentPositionOnReferenceRoute = this.FindPositionWithin(route[i], 5);
-					if (currentPositionOnReferenceRoute != null)
+					positionFoundOnThisRoute = this.FindPositionWithin(route[i], 5);
+					if (positionFoundOnThisRoute != null)
 					{
 						this.previousNotFoundIndex = -1;
 						this.previousFoundIndex = i;
 						this.previousRouteComparedTo = route;
-						this.previousPositionFoundOnThisRoute = currentPositionOnReferenceRoute;
+						this.previousPositionFoundOnThisRoute = positionFoundOnThisRoute;
 						break;
 					}
 				}
@@ -466,7 +464,7 @@ namespace BikeDashboard.Logic
 			else
 			{
 				refPointIndexStart = this.previousFoundIndex;
-				currentPositionOnReferenceRoute = this.previousPositionFoundOnThisRoute;
+				positionFoundOnThisRoute = this.previousPositionFoundOnThisRoute;
 			}
 
 			if (this.previousFoundIndex == -1)
@@ -480,8 +478,8 @@ namespace BikeDashboard.Logic
 			}
 
 			WayPoint refPoint = route[this.previousFoundIndex];
-			TimeSpan timeOffset = currentPositionOnReferenceRoute.Timestamp - this[0].Timestamp;
-			Distance distanceOffset = currentPositionOnReferenceRoute.Distance - refPoint.Distance;
+			TimeSpan timeOffset = positionFoundOnThisRoute.Timestamp - this[0].Timestamp;
+			Distance distanceOffset = positionFoundOnThisRoute.Distance - refPoint.Distance;
 			// Adds how far the reference has moved on since the matched point to when this route
 			// reached that spot.
 			return this.PositionAfter((route[route.Count - 1].Timestamp - refPoint.Timestamp) + timeOffset, distanceOffset);
