@@ -73,9 +73,9 @@ namespace BikeDashboard.Logic.FileConnectors
 				- (height - pixelCoordinates.BottomRightPointToCoordinates.point.Y) * a;
 
 			// The image path is resolved relative to the .map file's directory.
-			Bitmap mimg = new Bitmap(Path.Combine(Path.GetDirectoryName(fileName), fileNameOfImage));
+			Bitmap mapImage = new Bitmap(Path.Combine(Path.GetDirectoryName(fileName), fileNameOfImage));
 
-			return new RasterMap(mimg, topLeftCoordinates, bottomRightCoordinates);
+			return new RasterMap(mapImage, topLeftCoordinates, bottomRightCoordinates);
 		}
 
 		private static string ReadUntil(StreamReader reader, string valueToFind)
@@ -139,12 +139,12 @@ namespace BikeDashboard.Logic.FileConnectors
 			// Start values are the opposite extremes, so the first point sets every bound.
 			double lonLeftBound = 180;
 			double lonRightBound = -180;
-			double latUpperBound = 90;
-			double latLowerBound = -90;
+			double latBottomBound = 90;
+			double latTopBound = -90;
 			int pixelXLeftBound = int.MaxValue;
 			int pixelXRightBound = int.MinValue;
-			int pixelYLeftBound = int.MaxValue;
-			int pixelYRightBound = int.MinValue;
+			int pixelYTopBound = int.MaxValue;
+			int pixelYBottomBound = int.MinValue;
 
 			foreach (var keyValue in points)
 			{
@@ -152,32 +152,30 @@ namespace BikeDashboard.Logic.FileConnectors
 					pixelXRightBound = keyValue.Value.point.X;
 				if (keyValue.Value.point.X < pixelXLeftBound)
 					pixelXLeftBound = keyValue.Value.point.X;
-				if (keyValue.Value.point.Y > pixelYRightBound)
-					pixelYRightBound = keyValue.Value.point.Y;
-				if (keyValue.Value.point.Y < pixelYLeftBound)
-					pixelYLeftBound = keyValue.Value.point.Y;
+				if (keyValue.Value.point.Y > pixelYBottomBound)
+					pixelYBottomBound = keyValue.Value.point.Y;
+				if (keyValue.Value.point.Y < pixelYTopBound)
+					pixelYTopBound = keyValue.Value.point.Y;
 				if (keyValue.Value.coordinates.Longitude > lonRightBound)
 					lonRightBound = keyValue.Value.coordinates.Longitude;
 				if (keyValue.Value.coordinates.Longitude < lonLeftBound)
 					lonLeftBound = keyValue.Value.coordinates.Longitude;
-				// latLowerBound collects the maximum latitude and latUpperBound the minimum; the
-				// result below assigns them crosswise to match.
-				if (keyValue.Value.coordinates.Latitude > latLowerBound)
-					latLowerBound = keyValue.Value.coordinates.Latitude;
-				if (keyValue.Value.coordinates.Latitude < latUpperBound)
-					latUpperBound = keyValue.Value.coordinates.Latitude;
+				if (keyValue.Value.coordinates.Latitude > latTopBound)
+					latTopBound = keyValue.Value.coordinates.Latitude;
+				if (keyValue.Value.coordinates.Latitude < latBottomBound)
+					latBottomBound = keyValue.Value.coordinates.Latitude;
 			}
 			return new Boundaries
 			{
 				BottomRightPointToCoordinates = new PointToCoordinates
 				{
-					coordinates = new Coordinates { Latitude = latUpperBound, Longitude = lonRightBound },
-					point = new Point { X = pixelXRightBound, Y = pixelYRightBound }
+					coordinates = new Coordinates { Latitude = latBottomBound, Longitude = lonRightBound },
+					point = new Point { X = pixelXRightBound, Y = pixelYBottomBound }
 				},
 				TopLeftPointToCoordinates = new PointToCoordinates
 				{
-					coordinates = new Coordinates { Latitude = latLowerBound, Longitude = lonLeftBound },
-					point = new Point { X = pixelXLeftBound, Y = pixelYLeftBound }
+					coordinates = new Coordinates { Latitude = latTopBound, Longitude = lonLeftBound },
+					point = new Point { X = pixelXLeftBound, Y = pixelYTopBound }
 				}
 			};
 		}
