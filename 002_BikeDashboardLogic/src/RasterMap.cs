@@ -40,14 +40,14 @@ namespace BikeDashboard.Logic
 		{
 			get
 			{
-				Bitmap administrationImg = new Bitmap(10, 10);
-				using (Graphics gr = Graphics.FromImage(administrationImg))
+				Bitmap blankImage = new Bitmap(10, 10);
+				using (Graphics gr = Graphics.FromImage(blankImage))
 				{
 					gr.FillRectangle(Brushes.Gray, 0, 0, 10, 10);
 				}
 				// Gray 10x10 placeholder stretched over the whole globe, from 90/-180 to -90/180,
 				// so any route falls inside it.
-				return new RasterMap(administrationImg, new Coordinates { Latitude = 90, Longitude = -180 }, new Coordinates { Latitude = -90, Longitude = 180 });
+				return new RasterMap(blankImage, new Coordinates { Latitude = 90, Longitude = -180 }, new Coordinates { Latitude = -90, Longitude = 180 });
 			}
 		}
 	}
