@@ -70,18 +70,14 @@ namespace BikeDashboard.Logic.FileConnectors
 						switch (reader.Name)
 						{
 							case "Longitude":
-								string value;
 								// Moves to the text node; an empty element would hand its end
 								// tag's empty value to Convert.
 								reader.Read();
-								value = reader.Value;
-								result.Longitude = Convert.ToDouble(value, culture);
+								result.Longitude = Convert.ToDouble(reader.Value, culture);
 								break;
 							case "Latitude":
-								string value2;
 								reader.Read();
-								value2 = reader.Value;
-								result.Latitude = Convert.ToDouble(value2, culture);
+								result.Latitude = Convert.ToDouble(reader.Value, culture);
 								break;
 						}
 						break;
