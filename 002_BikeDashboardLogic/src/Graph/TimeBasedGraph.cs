@@ -10,7 +10,7 @@ namespace BikeDashboard.Logic.Graph
     /// </summary>
     public class TimeBasedGraph
     {
-        private readonly int XOffSet;
+        private readonly int xOffset;
         /// <summary>
         /// Set by each call to GetPicture and read later when the duration label is drawn, so one
         /// instance should not draw two graphs at once.
@@ -26,7 +26,7 @@ namespace BikeDashboard.Logic.Graph
         /// <param name="xOffset">Horizontal offset to avoid index out of range exceptions.</param>
         public TimeBasedGraph(int xOffset, Brush graphBrushFill, Color backgroundColor, Color lineColor)
         {
-            XOffSet = xOffset;
+            this.xOffset = xOffset;
             this.graphBrushFill = graphBrushFill;
             this.backgroundColor = backgroundColor;
             this.lineColor = lineColor;
@@ -103,7 +103,7 @@ namespace BikeDashboard.Logic.Graph
                     // the line; height is the total height, not the drawing height.
                     if (values[0].Y != height)
                     {
-                        values.Insert(0, new Point(XOffSet, height));
+                        values.Insert(0, new Point(xOffset, height));
                     }
 
                     if (values[values.Count - 1].Y != height)
@@ -132,7 +132,7 @@ namespace BikeDashboard.Logic.Graph
                 g.DrawString(Convert.ToInt32(minValue).ToString(),
                     labelFont, labelBrush, 2, bmp.Height - 12);
                 g.DrawString(totalTime.ToString(),
-                    labelFont, labelBrush, XOffSet + 10, bmp.Height - 12);
+                    labelFont, labelBrush, xOffset + 10, bmp.Height - 12);
                 g.DrawString(Convert.ToInt32(maxValue).ToString(),
                     labelFont, labelBrush, 2, 0);
             }
@@ -141,14 +141,14 @@ namespace BikeDashboard.Logic.Graph
         }
 
         /// <summary>
-        /// Maps a value into the drawing area, with X shifted by XOffSet and Y flipped so larger
+        /// Maps a value into the drawing area, with X shifted by xOffset and Y flipped so larger
         /// values sit higher.
         /// </summary>
         private Point? GetPointForValue(TimedValue value, DateTime minDate, DateTime maxDate, double minValue, double maxValue, int usableWidth, int usableHeight)
         {
             // Multiplies before dividing in long ticks, so the integer division keeps its
-            // precision; e.g. width 200 at half the time span gives 100 + XOffSet.
-            var x = (usableWidth * (value.Timestamp - minDate).Ticks / (maxDate - minDate).Ticks + XOffSet);
+            // precision; e.g. width 200 at half the time span gives 100 + xOffset.
+            var x = (usableWidth * (value.Timestamp - minDate).Ticks / (maxDate - minDate).Ticks + xOffset);
             var y = usableHeight - ((usableHeight * (value.Value - minValue)) / ((maxValue - minValue)));
             // When every value is equal, maxValue - minValue is zero and 0/0 gives NaN, so that
             // point is skipped.
