@@ -43,8 +43,7 @@ namespace BikeDashboard
         {
             InitializeComponent();
             ShowScale();
-            Control[] lControlsNotToClickHandle = new Control[2] { bZoom, bUnzoom };
-            InitClick(lControlsNotToClickHandle);
+            InitClick(bZoom, bUnzoom);
         }
 
         private void ShowScale()
@@ -193,12 +192,12 @@ namespace BikeDashboard
                 // covered, which means the rider is behind.
                 if (lComparablePosition.Distance > map.ActualRoute[map.ActualRoute.Count - 1].Distance)
                     lColor = Color.Red;
-                Pen lYellowPen = new Pen(lColor, 3);
-                g.DrawLine(lYellowPen, lX - 10, lY, lX - 2, lY);
-                g.DrawLine(lYellowPen, lX + 2, lY, lX + 10, lY);
-                g.DrawLine(lYellowPen, lX, lY - 10, lX, lY - 2);
-                g.DrawLine(lYellowPen, lX, lY + 2, lX, lY + 10);
-                lYellowPen.Dispose();
+                Pen lPen = new Pen(lColor, 3);
+                g.DrawLine(lPen, lX - 10, lY, lX - 2, lY);
+                g.DrawLine(lPen, lX + 2, lY, lX + 10, lY);
+                g.DrawLine(lPen, lX, lY - 10, lX, lY - 2);
+                g.DrawLine(lPen, lX, lY + 2, lX, lY + 10);
+                lPen.Dispose();
             }
         }
 
@@ -206,18 +205,18 @@ namespace BikeDashboard
         {
             using (Graphics g = Graphics.FromImage(mapPicture.Image))
             {
-                int lPenWidth = 20;
+                int lRadius = 20;
                 int lCenterX = mapPicture.Image.Width / 2;
                 int lCenterY = mapPicture.Image.Height / 2;
                 Pen lPen = new Pen(Color.Black, 2);
                 // Heading 0 means north, so 90 degrees are taken off to turn screen angle 0, which
                 // points right, to point up.
                 double lOrientationRadians= Coordinates.DegreesToRadians(heading - 90);
-                int lXDistanceToEndPoint = Convert.ToInt32(Math.Cos(lOrientationRadians) * lPenWidth);
-                int lYDistanceToEndPoint = Convert.ToInt32(Math.Sin(lOrientationRadians) * lPenWidth);
+                int lXDistanceToEndPoint = Convert.ToInt32(Math.Cos(lOrientationRadians) * lRadius);
+                int lYDistanceToEndPoint = Convert.ToInt32(Math.Sin(lOrientationRadians) * lRadius);
 
                 g.DrawLine(lPen, lCenterX, lCenterY, lCenterX + lXDistanceToEndPoint, lCenterY + lYDistanceToEndPoint);
-                g.DrawEllipse(lPen, lCenterX - lPenWidth, lCenterY - lPenWidth, lPenWidth * 2, lPenWidth * 2);
+                g.DrawEllipse(lPen, lCenterX - lRadius, lCenterY - lRadius, lRadius * 2, lRadius * 2);
                 lPen.Dispose();
             }
         }        
@@ -320,10 +319,8 @@ namespace BikeDashboard
                 return;
             lock (this)
             {
-                // X and Y are stored in swapped fields; MouseUp reads them swapped the same way,
-                // so the pair must change together.
-                mouseDownStartY = e.X;
-                mouseDownStartX = e.Y;
+                mouseDownStartX = e.X;
+                mouseDownStartY = e.Y;
                 centerWhenMouseDown = center;
             }
         }
@@ -341,8 +338,8 @@ namespace BikeDashboard
                 // A drag is ignored if the center changed between press and release.
                 if (!centerWhenMouseDown.Equals(center))
                     return;
-                int lDeltaX = e.X - mouseDownStartY;
-                int lDeltaY = e.Y - mouseDownStartX;
+                int lDeltaX = e.X - mouseDownStartX;
+                int lDeltaY = e.Y - mouseDownStartY;
 
                 Coordinates lOldCenter = center, lOldTopLeft = topLeft, lOldBottomRight = bottomRight;
 
