@@ -428,9 +428,9 @@ namespace BikeDashboard
                 // Subtracting 90 turns the compass heading, with 0 at north, into screen angle,
                 // with 0 pointing right and y growing downward. Example: heading 90 gives angle 0,
                 // so the needle runs to (100, 50), east.
-                double cos = Coordinates.DegreesToRadians(heading - 90);
-                int x = Convert.ToInt32(Math.Cos(cos) * 50);
-                int y = Convert.ToInt32(Math.Sin(cos) * 50);
+                double angle = Coordinates.DegreesToRadians(heading - 90);
+                int x = Convert.ToInt32(Math.Cos(angle) * 50);
+                int y = Convert.ToInt32(Math.Sin(angle) * 50);
                 // (50, 50) is the centre of the 100 by 100 image and 50 is the needle length.
                 graph.DrawLine(linePen, 50, 50, 50 + x, 50 + y);
                 graph.DrawString(heading + "°", 
