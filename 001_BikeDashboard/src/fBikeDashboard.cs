@@ -35,7 +35,7 @@ namespace BikeDashboard
         private SwapScreenBar swapScreenBar1;
         Gps.Gps gps;
         DateTime lastSampleOn;
-        private readonly global::System.Threading.Timer tmr;
+        private readonly System.Threading.Timer tmrInit;
         Training training;
 
         Route currentTrace;
@@ -56,7 +56,7 @@ namespace BikeDashboard
             InitializeComponent();
             // Deferring Init by one second lets the form appear before the heart monitor
             // connection and GPS start, which may block or prompt.
-            tmr = new global::System.Threading.Timer(Init, null, TimeSpan.FromSeconds(1.0), TimeSpan.FromSeconds(10.0));
+            tmrInit = new System.Threading.Timer(Init, null, TimeSpan.FromSeconds(1.0), TimeSpan.FromSeconds(10.0));
 
             graphControl1.PocketMapControl = pocketMapControl1;
 
@@ -206,7 +206,7 @@ namespace BikeDashboard
         {
             // Init runs only once. The timer is disposed on its first tick, so the 10 s period
             // never fires again.
-            tmr.Dispose();
+            tmrInit.Dispose();
             // The timer callback runs off the UI thread, so the monitor's dialog, form and control
             // setup must be marshalled through Invoke.
             this.Invoke(new InitFormDetails(ConnectHeartMonitor));
@@ -372,7 +372,7 @@ namespace BikeDashboard
             {
                 tmrSaveTrace.Dispose();
             }
-            tmrSaveTrace = new global::System.Threading.Timer(TimedSaveTrace, null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1.0));
+            tmrSaveTrace = new System.Threading.Timer(TimedSaveTrace, null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1.0));
 
             pocketMapControl1.SetCurrentRoute(currentTrace);
         }
@@ -698,7 +698,7 @@ namespace BikeDashboard
                     {
                         tmrTestData.Dispose();
                     }
-                    tmrTestData = new global::System.Threading.Timer(SendTestData, null, TimeSpan.FromSeconds(1.0), TimeSpan.FromSeconds(1.0));
+                    tmrTestData = new System.Threading.Timer(SendTestData, null, TimeSpan.FromSeconds(1.0), TimeSpan.FromSeconds(1.0));
                 }
 
             }
