@@ -173,19 +173,17 @@ namespace BikeDashboard.Gps
 
         public static int SetPowerRequirement(string device, DevicePowerState powerState)
         {
-            // 0x00001001 equals POWER_NAME | POWER_FORCE; the native result is returned unchanged.
-            return SetPowerRequirement(device, powerState, 0x00001001, null, 0);
+            return SetPowerRequirement(device, powerState, POWER_NAME | POWER_FORCE, null, 0);
         }
 
         public static int SetDevicePower(string device, DevicePowerState powerState)
         {
-            // 0x00000001 equals POWER_NAME.
-            return SetDevicePower(device, 0x00000001, powerState);
+            return SetDevicePower(device, POWER_NAME, powerState);
         }
 
         public static void GetDevicePower(string device, out DevicePowerState powerState)
         {
-            GetDevicePower(device, 0x00000001, out powerState);
+            GetDevicePower(device, POWER_NAME, out powerState);
         }
         
         private static void IdleResetThreadProc()

@@ -166,20 +166,17 @@ namespace BikeDashboard.PowerNotifications
 
         public static int SetPowerRequirement(String device, DevicePowerState powerState)
         {
-            // 4097 is POWER_NAME | POWER_FORCE (1 + 4096), so the device is given by name and the
-            // requirement is forced.
-            return SetPowerRequirement(device, powerState, 4097, null, 0);
+            return SetPowerRequirement(device, powerState, POWER_NAME | POWER_FORCE, null, 0);
         }
 
         public static int SetDevicePower(String device, DevicePowerState powerState)
         {
-            // Flag 1 is the same value as POWER_NAME, so the device is given by name.
-            return SetDevicePower(device, 1, powerState);
+            return SetDevicePower(device, POWER_NAME, powerState);
         }
 
         public static void GetDevicePower(String device, out DevicePowerState powerState)
         {
-            GetDevicePower(device, 1, out powerState);
+            GetDevicePower(device, POWER_NAME, out powerState);
         }
 
         private static void IdleResetThreadProc()
