@@ -102,7 +102,7 @@ namespace BikeDashboard.Settings
             this.cbDrawActualRoute.Size = new System.Drawing.Size(190, 20);
             this.cbDrawActualRoute.TabIndex = 14;
             this.cbDrawActualRoute.Text = "Draw actual route";
-            this.cbDrawActualRoute.CheckStateChanged += new System.EventHandler(this.cbDrawActualRoute_CheckStateChanged_1);
+            this.cbDrawActualRoute.CheckStateChanged += new System.EventHandler(this.cbDrawActualRoute_CheckStateChanged);
             // 
             // cbCenterOnCurrentPosition
             // 
@@ -274,7 +274,7 @@ namespace BikeDashboard.Settings
             this.cmbHrmComPort.Size = new System.Drawing.Size(84, 22);
             this.cmbHrmComPort.TabIndex = 48;
             this.cmbHrmComPort.Visible = false;
-            this.cmbHrmComPort.SelectedIndexChanged += new System.EventHandler(this.comboBox2_SelectedIndexChanged);
+            this.cmbHrmComPort.SelectedIndexChanged += new System.EventHandler(this.cmbHrmComPort_SelectedIndexChanged);
             // 
             // SettingsControl
             // 

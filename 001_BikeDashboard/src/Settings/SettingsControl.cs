@@ -237,7 +237,7 @@ namespace BikeDashboard.Settings
                 this.SettingsChanged(this.Settings);
         }
 
-        private void cbDrawActualRoute_CheckStateChanged_1(object sender, EventArgs e)
+        private void cbDrawActualRoute_CheckStateChanged(object sender, EventArgs e)
         {
             if (this.SettingsChanged != null)
             {
@@ -269,7 +269,7 @@ namespace BikeDashboard.Settings
                 this.SettingsChanged(this.Settings);
         }
 
-        private void comboBox2_SelectedIndexChanged(object sender, EventArgs e)
+        private void cmbHrmComPort_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (this.SettingsChanged != null)
                 this.SettingsChanged(this.Settings);
@@ -279,7 +279,7 @@ namespace BikeDashboard.Settings
         {
             // Choosing a monitor type reveals the port list and saves; while no port is picked the
             // saved settings hold no monitor, and picking one saves through
-            // comboBox2_SelectedIndexChanged.
+            // cmbHrmComPort_SelectedIndexChanged.
             if (cmbHrmType.SelectedItem.ToString() == "None")
             {
                 lHrmMonitorCom.Visible = false;
