@@ -10,8 +10,8 @@ namespace BikeDashboard.Graphs
 		/// <summary>
 		/// Left margin in pixels kept out of the usable width.
 		/// </summary>
-		private const int XOffSet = 20;
-		private const int YOffSet = 0;
+		private const int XOffset = 20;
+		private const int YOffset = 0;
 
 		private TimeBasedGraph graph;
 		private Image image = null;
@@ -23,7 +23,7 @@ namespace BikeDashboard.Graphs
 
 		public int UsableWidth
 		{
-			get { return Width - XOffSet; }
+			get { return Width - XOffset; }
 		}
 
 		public int UsableHeight
@@ -58,7 +58,7 @@ namespace BikeDashboard.Graphs
 			// Created on the first call, so colours and brush set before then are used; changes
 			// made later do not reach the graph.
 			if (graph == null)
-				graph = new TimeBasedGraph(TimeBasedGraphControl.XOffSet, GraphBrushFill, GraphBackgroundColor, GraphLineColor);
+				graph = new TimeBasedGraph(XOffset, GraphBrushFill, GraphBackgroundColor, GraphLineColor);
 			imageToDisposeOf = image;
 			
 			image = graph.GetPicture(values, this.Width, this.Height, this.UsableWidth, this.UsableHeight);
