@@ -19,7 +19,7 @@ namespace BikeDashboard
         public static void DoReset()
         {
             int len = 0;
-            KernelIoControl((UInt32)((0x101 << 16) | (15 << 2)), IntPtr.Zero, 0, null, 0, ref len);
+            KernelIoControl((0x101 << 16) | (15 << 2), IntPtr.Zero, 0, null, 0, ref len);
         }
     }
 }
