@@ -3,8 +3,8 @@
 # folder, then starts the program under Mono. GPSAPI_FIXES_FILE may name a fixes file.
 set -e
 cd "$(dirname "$0")"
-out=001_BikeDashboard/bin/Debug/net48
-dotnet build 001_BikeDashboard/BikeDashboard.csproj -nologo -v q
+out=BikeDashboard/bin/Debug/net48
+dotnet build BikeDashboard/BikeDashboard.csproj -nologo -v q
 gcc -shared -fPIC -o $out/libgpsapi.so stubs/native/gpsapi.c
 gcc -shared -fPIC -o $out/libcoredll.so stubs/native/coredll.c
 ln -sf libcoredll.so $out/libCoreDll.so
